@@ -548,6 +548,8 @@ public class MenuScript : MonoBehaviour
 		PlayerPrefs.SetInt("playerCarID", playerCarID);
 		PlayerPrefs.SetInt("level", currentTrackID);
 		PlayerPrefs.SetInt("mission", currentMissionID);
+		// The race reads the car's stats from its key, so a car never upgraded races with its base stats.
+		PlayerPrefs.SetInt("car_" + playerCarID + "_stats", (int)playerStats[playerCarID]);
 		PlayerPrefs.Save();
 
 		// analytics

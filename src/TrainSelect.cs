@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 /// <summary>
@@ -644,5 +645,13 @@ public class TrainSelect : MonoBehaviour
     public void camerapath(int view)
     {
         cam.fieldOfView = view;
+    }
+    /// <summary>
+    /// Saves the chosen level (1 to 3) for AwakeInst and opens the race.
+    /// </summary>
+    public void StartLevel(int level)
+    {
+        PlayerPrefs.SetInt("levelCurrent", level);
+        SceneManager.LoadScene("Race");
     }
 }
