@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Timer : MonoBehaviour
 {
-    public float elapsed;
+    float elapsed;
 
     void Update()
     {
