@@ -17,9 +17,9 @@ public static class Host
         Scenes.Register();
         Engine.Load(args.Length > 0 ? args[0] : "Offroad Buggy Racing");
         string line;
-        while ((line = Console.ReadLine()) != null)
-            if (line.Trim().Length > 0 && !line.Trim().StartsWith("#"))
-                Do(line.Trim());
+        while ((line = Console.ReadLine()?.Trim()) != null)
+            if (line.Length > 0 && !line.StartsWith("#"))
+                Do(line);
     }
 
     /// <summary>Runs one command line; a scene load that it asks for happens when it ends.</summary>
@@ -36,8 +36,9 @@ public static class Host
                 case "run": Engine.Run(float.Parse(rest)); break;
                 case "click": Click(args[0], args[1], args.Length > 2 ? args[2] : null); break;
                 case "touch":
-                    Find(args[0]).SendMessage("OnTriggerEnter", Find(args[1]).GetComponent<Collider>());
-                    Find(args[1]).SendMessage("OnTriggerEnter", Find(args[0]).GetComponent<Collider>());
+                    var (a, b) = (Find(args[0]), Find(args[1]));
+                    a.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
+                    b.SendMessage("OnTriggerEnter", a.GetComponent<Collider>());
                     break;
                 case "hit": Find(args[0]).SendMessage("OnCollisionEnter", new Collision(Find(args[1]))); break;
                 case "show":
