@@ -38,9 +38,10 @@ public class AICheckpointReached : MonoBehaviour {
         if (colliderAI.gameObject.tag == "Water")
         {
             // On touching water the car returns to the last checkpoint it passed, with its speed
-            // cleared.
-            transform.position = Targets[currentCheckpoint - 1].position;
-            transform.rotation = Targets[currentCheckpoint - 1].rotation;
+            // cleared. Before the first checkpoint of a lap, that is the finish, the last child.
+            int last = (currentCheckpoint + Targets.Length - 1) % Targets.Length;
+            transform.position = Targets[last].position;
+            transform.rotation = Targets[last].rotation;
             RG.velocity = new Vector3(0.0f, 0.0f, 0.0f);
         }
     }

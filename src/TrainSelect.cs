@@ -106,10 +106,10 @@ public class TrainSelect : MonoBehaviour
     {
         for (int i = 0; i < Global.ships.Length; i++)
         {
-            Global.ships[i].boom = PlayerPrefs.GetFloat("Svalue" + i + 0, 0);
-            Global.ships[i].damage = PlayerPrefs.GetFloat("Svalue" + i + 1, 0);
-            Global.ships[i].range = PlayerPrefs.GetFloat("Svalue" + i + 2, 0);
-            Global.ships[i].bullettime = PlayerPrefs.GetFloat("Svalue" + i + 3, 0);
+            Global.ships[i].health = PlayerPrefs.GetFloat("Svalue" + i + 0, 0);
+            Global.ships[i].speed = PlayerPrefs.GetFloat("Svalue" + i + 1, 0);
+            Global.ships[i].rotationspeed = PlayerPrefs.GetFloat("Svalue" + i + 2, 0);
+            Global.ships[i].canon = PlayerPrefs.GetFloat("Svalue" + i + 3, 0);
 
         }
     }
@@ -299,13 +299,14 @@ public class TrainSelect : MonoBehaviour
     public void BuyShip()
     {
         // The price is checked against the saved Score, not scoreadd. play() then rereads
-        // ownership from the "store" keys written below.
+        // ownership from the "store" keys written below, and the car leaves the chest's pool.
         if (PlayerPrefs.GetInt("Score", 0) >= Global.ships[Global.TrainSelect].spent)
         {
             PlayerPrefs.SetInt("Score", (PlayerPrefs.GetInt("Score", 0) - (int)Global.ships[Global.TrainSelect].spent));
             scoreadd = PlayerPrefs.GetInt("Score", 0);
             Score.text = scoreadd.ToString();
             PlayerPrefs.SetInt("store" + Global.TrainSelect, 1);
+            tmp.Remove(Global.TrainSelect);
             GBNFlurry.Instance.pSetEventStr("Bought Car");
 			GameObject.Find ("GBNHZshow").GetComponent<GBNHZshow> ().ShowNow ();
             AudioListener.volume = 1f;
@@ -320,7 +321,7 @@ public class TrainSelect : MonoBehaviour
     public void BuyShipRandom(int cost)
     {
 
-        int rndNum = Random.Range(0, tmp.Count - 1);
+        int rndNum = Random.Range(0, tmp.Count);
         if (PlayerPrefs.GetInt("Score", 0) >= cost)
         {
             PlayerPrefs.SetInt("Score", (PlayerPrefs.GetInt("Score", 0) - cost));
@@ -328,14 +329,14 @@ public class TrainSelect : MonoBehaviour
             Score.text = scoreadd.ToString();
             PlayerPrefs.SetInt("store" + tmp[rndNum], 1);
             trainmass[tmp[rndNum]] = 1;
-            tmp.Remove(tmp[rndNum]);
             Global.TrainSelect = tmp[rndNum];
+            tmp.Remove(tmp[rndNum]);
             play();
             buttonNext.SetActive(false);
             buttonPrev.SetActive(false);
             Buy.SetActive(false);
             spent.enabled = false;
-            startroulette(true);
+            startroll = true;
 
         }
         random.gameObject.SetActive(true);
@@ -483,16 +484,16 @@ public class TrainSelect : MonoBehaviour
             }
             else
             {
-                // Uses the same 0.7 spacing with TrainSelect - 1. For example, TrainSelect 5 gives
-                // 52.2 - 2.8 = 49.4.
-                float d = -(Global.TrainSelect - 1) * 0.7f + 52.2f;
+                // Uses the same 0.7 spacing as Start. For example, TrainSelect 5 gives
+                // 52.2 - 3.5 = 48.7.
+                float d = -Global.TrainSelect * 0.7f + 52.2f;
                 float newz = Mathf.Lerp(toys.transform.position.z, d, speedrotate * 20 * Time.deltaTime);
                 toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, newz);
                 // The test is one sided: it passes as soon as z is no more than 0.1 above the
                 // target.
                 if (toys.transform.position.z - d <= 0.1f)
                 {
-                    nameTrain.text = Global.ships[Global.TrainSelect - 1].name;
+                    nameTrain.text = Global.ships[Global.TrainSelect].name;
                     random.gameObject.SetActive(true);
                     random.GetComponentInChildren<Text>().text = "TRY AGAIN";
                     wintext.SetActive(true);
@@ -634,8 +635,7 @@ public class TrainSelect : MonoBehaviour
     }
     public void startroulette(bool yes)
     {
-        // Needs strictly more than 125 points. BuyShipRandom calls this after deducting the cost,
-        // so it is the remaining balance that gets tested.
+        // Needs strictly more than 125 points.
         if (yes == true && PlayerPrefs.GetInt("Score", 0) > 125)
         {
             startroll = yes;

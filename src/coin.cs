@@ -22,13 +22,14 @@ public class coin : MonoBehaviour
         tr.RotateAround(new Vector3(0, -1, 0), Time.deltaTime);
     }
     /// <summary>
-    /// Only colliders with an RCCCarControllerV2 in a parent count. Each coin adds one point and
-    /// then destroys itself.
+    /// Only colliders with an RCCCarControllerV2 in a parent count. Each coin adds one point once,
+    /// even when several colliders of a car touch it before the destroy, and then destroys itself.
     /// </summary>
     void OnTriggerEnter(Collider col)
     {
-		if (col.GetComponentsInParent<RCCCarControllerV2>().Length > 0)
+		if (enabled && col.GetComponentsInParent<RCCCarControllerV2>().Length > 0)
         {
+            enabled = false;
             audiocontroller.Instance.source[0].Play();
             tgGame.Instance.scoresOnCurrentLevel++;
             tgGame.Instance.scoretext.text = "Score: " + tgGame.Instance.scoresOnCurrentLevel.ToString();

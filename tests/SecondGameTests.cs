@@ -96,6 +96,7 @@ public class SecondGameTests : GameTest
         Assert.Contains("Ad: interstitial", log);
         Assert.Equal("475", Text("Garage/Score"));
         Assert.Equal(1, PlayerPrefs.GetInt("store1"));
+        Assert.DoesNotContain(1, Garage.tmp);
         Assert.True(Shown("Garage/Play"));
         Assert.False(Shown("Garage/Buy"));
         Prefs(("Score", 100));
@@ -107,9 +108,10 @@ public class SecondGameTests : GameTest
     [Fact]
     public void ChestDrawsAnUnownedCarAndRollsToIt()
     {
+        Prefs(Enumerable.Range(2, 13).Where(car => car != 3).Select(car => ("store" + car, 1)).ToArray());
         OpenGarage();
         Do("click Garage TrainSelect.BuyShipRandom 100", "run 0.1");
-        int drawn = Array.IndexOf(Garage.trainmass, 1, 1);
+        int drawn = Garage.tmp.Single() == 1 ? 3 : 1;
         Assert.Equal((500, 1), (PlayerPrefs.GetInt("Score"), PlayerPrefs.GetInt("store" + drawn)));
         Assert.DoesNotContain(drawn, Garage.tmp);
         Assert.Equal("", Text("Garage/Name"));
@@ -123,12 +125,12 @@ public class SecondGameTests : GameTest
     }
 
     [Fact]
-    public void ChestLeavingTooFewPointsOwnsTheCarWithoutRolling()
+    public void ChestLeavingFewPointsStillRollsAndATooDearOneIsRefused()
     {
         OpenGarage();
         Do("click Garage TrainSelect.BuyShipRandom 500");
         Assert.Equal(2, Garage.trainmass.Sum());
-        Assert.False(Garage.startroll);
+        Assert.True(Garage.startroll);
         Do("click Garage TrainSelect.BuyShipRandom 500");
         Assert.Equal(2, Garage.trainmass.Sum());
         Assert.Equal(100, PlayerPrefs.GetInt("Score"));
@@ -149,7 +151,7 @@ public class SecondGameTests : GameTest
         Assert.Equal("750", Text("Garage/Price0"));
         Do("click Garage TrainSelect.buyUP 0", "click Garage TrainSelect.SaveLocalData");
         Assert.Equal(3f, PlayerPrefs.GetFloat("Svalue00"));
-        Assert.Equal(3f, Global.ships[0].boom);
+        Assert.Equal((3f, 2f), (Global.ships[0].health, Global.ships[0].speed));
     }
 
     [Fact]
@@ -208,6 +210,8 @@ public class SecondGameTests : GameTest
         Assert.Equal(Obj("Checkpoints/cp1").transform.position, rival.transform.position);
         Do("touch AI0 Checkpoints/finish/Trigger");
         Assert.Equal((1, 0), (rival.CurrentLaps(), rival.currentCheckpoint));
+        Do("hit AI0 Water");
+        Assert.Equal(Obj("Checkpoints/finish").transform.position, rival.transform.position);
     }
 
     [Fact]
