@@ -23,7 +23,7 @@ public class AwakeInst : MonoBehaviour
     /// <summary>
     /// Found once in the scene on first access, then cached.
     /// </summary>
-    public static AwakeInst Insatnce
+    public static AwakeInst Instance
     {
         get
         {

@@ -9,7 +9,7 @@ public class TrafficMove : MonoBehaviour
 	void Start () 
     {
         // The destination is set only once, to where the selected car is at Start.
-        goal = AwakeInst.Insatnce.Cars[Global.TrainSelect].transform;
+        goal = AwakeInst.Instance.Cars[Global.TrainSelect].transform;
            
         NavMeshAgent agent = GetComponent<NavMeshAgent>(); 
             agent.destination = goal.position;

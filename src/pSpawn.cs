@@ -24,7 +24,7 @@ public class pSpawn : MonoBehaviour
         dst1 = 50;
         dst2 = 100;
 
-        trpl = AwakeInst.Insatnce.Cars[Global.TrainSelect].transform;
+        trpl = AwakeInst.Instance.Cars[Global.TrainSelect].transform;
         Destroy(GetComponent<MeshRenderer>());
     }
 
@@ -35,7 +35,7 @@ public class pSpawn : MonoBehaviour
         {
             // The car transform is read again every frame, following the current
             // Global.TrainSelect.
-            trpl = AwakeInst.Insatnce.Cars[Global.TrainSelect].transform;
+            trpl = AwakeInst.Instance.Cars[Global.TrainSelect].transform;
             t -= Time.deltaTime;
 
             if (t <= 0)
