@@ -15,24 +15,24 @@ public class MenuScript : MonoBehaviour
 	public struct CarStats
 	{
 		int thrust;
-		int maxSpped;
+		int maxSpeed;
 		int steerability;
 
 		/// <summary>
-		/// Index 0 is thrust and 1 is maxSpped; any other index reads or writes steerability.
+		/// Index 0 is thrust and 1 is maxSpeed; any other index reads or writes steerability.
 		/// </summary>
 		public int this[int i]
 		{
 			get
 			{
 				if (i == 0) return thrust;
-				else if (i == 1) return maxSpped;
+				else if (i == 1) return maxSpeed;
 				else return steerability;
 			}
 			set
 			{
 				if (i == 0) thrust = value;
-				else if (i == 1) maxSpped = value;
+				else if (i == 1) maxSpeed = value;
 				else steerability = value;
 			}
 		}
@@ -46,7 +46,7 @@ public class MenuScript : MonoBehaviour
 			return new CarStats
 			{
 				thrust = (threeNumber / 100) % 10,
-				maxSpped = (threeNumber / 10) % 10,
+				maxSpeed = (threeNumber / 10) % 10,
 				steerability = threeNumber % 10
 			};
 		}
@@ -57,7 +57,7 @@ public class MenuScript : MonoBehaviour
 		/// </summary>
 		public static explicit operator int(CarStats Cs)
 		{
-			return 1000 + 100 * Cs.thrust + 10 * Cs.maxSpped + Cs.steerability;
+			return 1000 + 100 * Cs.thrust + 10 * Cs.maxSpeed + Cs.steerability;
 		}
 	}
 
