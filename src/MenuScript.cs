@@ -389,10 +389,9 @@ public class MenuScript : MonoBehaviour
 		{
 			btnToPlay.gameObject.SetActive(tracksOwned[currentTrackID]);
 
-			// The 5 here matches both tracksTotal and racesPerTrack.
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < tracksTotal; i++)
 				routesImages[i].SetActive(i == currentTrackID);
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < racesPerTrack; i++)
 				missionsTexts[i].SetActive(i == currentMissionID);
 
 			routeCost.text = tracksCosts[currentTrackID].ToString();
@@ -424,8 +423,7 @@ public class MenuScript : MonoBehaviour
 		playerCarID--;
 		if (playerCarID < 0)
 		{
-			// Wraps to the last car id, carsTotal - 1.
-			playerCarID = 10;
+			playerCarID = carsTotal - 1;
 		}
 
 		PlacePlayerCarInShopPlace();
@@ -491,14 +489,14 @@ public class MenuScript : MonoBehaviour
 		currentTrackID--;
 		if (currentTrackID < 0)
 		{
-			currentTrackID = 4;
+			currentTrackID = tracksTotal - 1;
 		}
 	}
 
 	public void OnNextRouteClick()
 	{
 		currentTrackID++;
-		if (currentTrackID == 5)
+		if (currentTrackID == tracksTotal)
 		{
 			currentTrackID = 0;
 		}
@@ -527,14 +525,14 @@ public class MenuScript : MonoBehaviour
 		currentMissionID--;
 		if (currentMissionID < 0)
 		{
-			currentMissionID = 4;
+			currentMissionID = racesPerTrack - 1;
 		}
 	}
 
 	public void OnNextRaceClick()
 	{
 		currentMissionID++;
-		if (currentMissionID == 5)
+		if (currentMissionID == racesPerTrack)
 		{
 			currentMissionID = 0;
 		}
