@@ -30,7 +30,7 @@ public class AICheckpointReached : MonoBehaviour {
         for (int i = 0; i < GameObject.Find("Checkpoints").transform.childCount; i++)
         {
             names[i] = GameObject.Find("Checkpoints").transform.GetChild(i).gameObject.name;
-            Targets[i] = GameObject.Find("Checkpoints").transform.GetChild(i).transform;
+            Targets[i] = GameObject.Find("Checkpoints").transform.GetChild(i);
         }
     }
     void OnCollisionEnter(Collision colliderAI)

@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
         playerCarID = PlayerPrefs.GetInt("playerCarID");
         // The stored int is turned into CarStats and indexed for thrust, max speed and steer; 1000
         // is used when the car has no saved stats.
-        MenuScript.CarStats carStats = (MenuScript.CarStats)PlayerPrefs.GetInt("car_" + playerCarID + "_stats", 1000);
+        MenuScript.CarStats carStats = PlayerPrefs.GetInt("car_" + playerCarID + "_stats", 1000);
         statThrust = carStats[0];
         statMaxSpeed = carStats[1];
         statSteer = carStats[2];
@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour
 
         checkpoints.gameObject.SetActive(true);
         starts.gameObject.SetActive(true);
-        route.gameObject.SetActive(true);
+        route.SetActive(true);
 
         foreach (MeshRenderer flag in checkpoints.GetComponentsInChildren<MeshRenderer>())
             flag.material.SetTexture("_MainTex", badFlag);

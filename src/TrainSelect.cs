@@ -67,9 +67,6 @@ public class TrainSelect : MonoBehaviour
         // 52.2 - 2.1 = 50.1.
         toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, -indexTrain * 0.7f + 52.2f);
         Time.timeScale = 1f;
-        for (int i = 0; i < trains.Length; i++)
-        {
-        }
         // Both arrays are sized from the inspector arrays here, so this must run before loadShip
         // and LoadData write into them.
         cost = new float[money.Length];
@@ -472,7 +469,6 @@ public class TrainSelect : MonoBehaviour
             nameTrain.text = string.Empty;
             if (col < 2)
             {
-                float d = Time.timeScale;
                 toys.transform.position += new Vector3(0, 0, -speedrotate * i) * Time.deltaTime;
                 i++;
                 if (toys.transform.position.z < 41.77f)
