@@ -54,7 +54,7 @@ public class TrainSelect : MonoBehaviour
     public bool[] spikes;
     public int indexTrain;
     public List<int> tmp;
-    int i;
+    int rollstep;
     public float col;
     public void Awake()
     {
@@ -93,7 +93,7 @@ public class TrainSelect : MonoBehaviour
         scoreadd = PlayerPrefs.GetInt("Score", 0);
         Score.text = scoreadd.ToString();
         play();
-        mag();
+        showUpgrades();
     }
     /// <summary>
     /// Keys are built by string concatenation of car index and stat index. For example, car 1 stat
@@ -435,15 +435,15 @@ public class TrainSelect : MonoBehaviour
             Global.TrainSelect = t;
             indexTrain = t;
             Debug.Log(Global.TrainSelect);
-            mag();
+            showUpgrades();
             play();
             toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, -indexTrain * 0.7f + 52.2f);
 
         }
     }
     /// <summary>
-    /// The price comes from cost[i], which mag() sets. The new level is the current slider value
-    /// plus 1, and the slider already shows the stored level after mag().
+    /// The price comes from cost[i], which showUpgrades() sets. The new level is the current slider
+    /// value plus 1, and the slider already shows the stored level after showUpgrades().
     /// </summary>
     public void buyUP(int i)
     {
@@ -454,11 +454,11 @@ public class TrainSelect : MonoBehaviour
             PlayerPrefs.SetFloat("Svalue" + Global.TrainSelect + i, sliders[i].value + 1f);
             scoreadd = PlayerPrefs.GetInt("Score", 0);
             Score.text = scoreadd.ToString();
-            mag();
+            showUpgrades();
         }
     }
     /// <summary>
-    /// Roulette animation. The row moves by a step that grows every tick (speedrotate * i).
+    /// Roulette animation. The row moves by a step that grows every tick (speedrotate * rollstep).
     /// Dropping below 41.77 wraps it back to 53.8. After two wraps it eases toward the chosen car
     /// and then reveals the result.
     /// </summary>
@@ -469,11 +469,11 @@ public class TrainSelect : MonoBehaviour
             nameTrain.text = string.Empty;
             if (col < 2)
             {
-                toys.transform.position += new Vector3(0, 0, -speedrotate * i) * Time.deltaTime;
-                i++;
+                toys.transform.position += new Vector3(0, 0, -speedrotate * rollstep) * Time.deltaTime;
+                rollstep++;
                 if (toys.transform.position.z < 41.77f)
                 {
-                    i = 0;
+                    rollstep = 0;
                     toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, 53.8f);
                     col++;
                 }
@@ -503,7 +503,7 @@ public class TrainSelect : MonoBehaviour
     /// Sliders are only ever raised to the stored level, never lowered. Each price is level * 250,
     /// so level 3 costs 750. A level of 0 leaves the previous text and cost in place.
     /// </summary>
-    void mag()
+    void showUpgrades()
     {
         for (int i = 0; i < sliders.Length; i++)
         {
@@ -560,7 +560,7 @@ public class TrainSelect : MonoBehaviour
             Global.TrainSelect = t;
             indexTrain = t;
             Debug.Log(Global.TrainSelect);
-            mag();
+            showUpgrades();
             play();
             toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, -indexTrain * 0.7f + 52.2f);
 
@@ -623,7 +623,7 @@ public class TrainSelect : MonoBehaviour
             Global.TrainSelect = t;
             indexTrain = t;
             Debug.Log(Global.TrainSelect);
-            mag();
+            showUpgrades();
             play();
             toys.transform.position = new Vector3(toys.transform.position.x, toys.transform.position.y, -indexTrain * 0.7f + 52.2f);
         }
